@@ -25,14 +25,14 @@ public class Config
 	public static bool comeFromOpengl = false;
 	public static float AudioTime = 0f;
 
-	// Options and control, 1 the pad, 0 the gyroscope, 2 the second pad
-	public static int Pad = 1;
-	public static bool forceLOWFPS = false;
-	public static bool LOW_FPS = false;
-	public static bool leftHand = false;
-	public static bool muteAll = false;
-	public static bool muteMusic = false;
-	public static bool skipIntro = false;
+	// Options and control as saved by the menu, 1 the pad, 0 the gyroscope, 2 the second pad
+	public static int Pad = PlayerPrefs.GetInt ("pad", 1);
+	public static bool forceLOWFPS = PlayerPrefs.GetInt ("forcelowfps", 0) == 1;
+	public static bool LOW_FPS = forceLOWFPS;
+	public static bool leftHand = PlayerPrefs.GetInt ("lefthand", 0) == 1;
+	public static bool muteAll = PlayerPrefs.GetInt ("muteall", 0) == 1;
+	public static bool muteMusic = PlayerPrefs.GetInt ("mutemusic", 0) == 1;
+	public static bool skipIntro = PlayerPrefs.GetInt ("skipintro", 0) == 1;
 
 	static Config ()
 	{

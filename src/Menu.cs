@@ -72,11 +72,7 @@ public class Menu : MonoBehaviour
 		
 		Reset();
 
-		// Only unpausing is done here. A muted start keeps whatever pause state the listener
-		// already has.
-		if (!Config.muteAll) {
-			AudioListener.pause = false;
-		}
+		AudioListener.pause = Config.muteAll;
 			
 		audioClic = GameObject.Find("ClicButton").GetComponent<AudioSource>();
 

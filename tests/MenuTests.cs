@@ -9,7 +9,14 @@ public class MenuTests
 {
 	public MenuTests ()
 	{
-		typeof(Config).TypeInitializer.Invoke (null, null);
+		PlayerPrefs.DeleteAll ();
+		StartProgram ();
+	}
+
+	// Config's static constructor runs again, as at a new start of the program.
+	static unsafe void StartProgram ()
+	{
+		((delegate*<void>)typeof(Config).TypeInitializer.MethodHandle.GetFunctionPointer ()) ();
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		Host.quit = false;
 		Program.RegisterScenes ();
@@ -37,5 +44,22 @@ public class MenuTests
 		Assert.True (Get<AudioSource> ("Menu").isPlaying);
 		Assert.False (Get<Renderer> ("m1out").enabled);
 		Assert.Equal (new[] { "OptionBT", "ContactBT", "CreditBT", "PlayBT" }, Host.controls.Select (c => c.style));
+	}
+
+	[Fact]
+	public void SavedSettingsAreReadAtStartAndAMutedStartStaysMuted ()
+	{
+		foreach (string key in new[] { "forcelowfps", "lefthand", "muteall", "mutemusic", "skipintro" }) {
+			PlayerPrefs.SetInt (key, 1);
+		}
+		PlayerPrefs.SetInt ("pad", 0);
+		StartProgram ();
+		Assert.True (Config.forceLOWFPS && Config.LOW_FPS && Config.leftHand && Config.muteAll && Config.muteMusic && Config.skipIntro);
+		Assert.Equal (0, Config.Pad);
+		Assert.True (AudioListener.pause);
+		Assert.False (Get<AudioSource> ("Menu").isPlaying);
+		Host.Pause (true);
+		Host.Pause (false);
+		Assert.True (AudioListener.pause);
 	}
 }

@@ -150,9 +150,16 @@ namespace UnityEngine
 		}
 	}
 
+	// Kept in playerprefs.txt beside the program, one key=value a line, so that they last from one start to the next.
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, int> values = new Dictionary<string, int> ();
+		static string file = Path.Combine (AppContext.BaseDirectory, "playerprefs.txt");
+		static Dictionary<string, int> values = File.Exists (file) ? File.ReadAllLines (file).Select (l => l.Split ('=')).ToDictionary (kv => kv [0], kv => int.Parse (kv [1])) : new Dictionary<string, int> ();
+
+		static void Save ()
+		{
+			File.WriteAllLines (file, values.Select (kv => kv.Key + "=" + kv.Value));
+		}
 
 		public static int GetInt (string key, int defaultValue)
 		{
@@ -162,11 +169,13 @@ namespace UnityEngine
 		public static void SetInt (string key, int value)
 		{
 			values [key] = value;
+			Save ();
 		}
 
 		public static void DeleteAll ()
 		{
 			values.Clear ();
+			Save ();
 		}
 	}
 
