@@ -28,10 +28,12 @@ public class Program
 		};
 	}
 
+	// Frames at 30 a second, in real time as on the device.
 	static void Frames (float seconds)
 	{
 		for (int i = 0; i < Math.Max (1, Mathf.RoundToInt (seconds * 30f)); i++) {
 			Host.Frame (1f / 30f);
+			System.Threading.Thread.Sleep (1000 / 30);
 		}
 	}
 
