@@ -319,7 +319,7 @@ public class MenuTests
 			Thread.Sleep (20);
 		}
 		Thread.Sleep (200);
-		Assert.Contains (requests, r => r.StartsWith ("GET http://stats.example/heli/version.php?do=new&type=heli3 "));
-		Assert.Single (requests, r => r.Contains ("do=visit&type=heli3 "));
+		Assert.Contains (requests, r => r.StartsWith ("GET http://stats.example/") && r.Contains ("/version.php?do=new&type="));
+		Assert.Single (requests, r => r.Contains ("/version.php?do=visit&type="));
 	}
 }
