@@ -159,7 +159,7 @@ namespace UnityEngine
 				b.Send ("OnEnable");
 				b.Send ("Start");
 			}
-			foreach (MonoBehaviour b in Behaviours ().Where (b => b.started)) {
+			foreach (MonoBehaviour b in Behaviours ()) {
 				b.Send ("Update");
 			}
 			foreach (var call in invokes.Where (c => c.due <= time).ToList ()) {

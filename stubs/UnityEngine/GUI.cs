@@ -118,9 +118,9 @@ namespace UnityEngine
 		public static GUISkin skin;
 		public static int depth;
 
-		static bool Draw (string kind, GUIStyle style, string text, Rect position, bool takesClick)
+		static bool Draw (string kind, string style, string text, Rect position, bool takesClick)
 		{
-			Host.controls.Add (new Control (kind, style.name, text, position));
+			Host.controls.Add (new Control (kind, style, text, position));
 			if (!takesClick || Host.click == null || !position.Contains (Host.click.Value)) {
 				return false;
 			}
@@ -130,12 +130,12 @@ namespace UnityEngine
 
 		public static bool Button (Rect position, string text, GUIStyle style)
 		{
-			return Draw ("Button", style, text, position, true);
+			return Draw ("Button", style.name, text, position, true);
 		}
 
 		public static bool Toggle (Rect position, bool value, string text, GUIStyle style)
 		{
-			return Draw (value ? "Toggle[x]" : "Toggle[ ]", style, text, position, true) != value;
+			return Draw (value ? "Toggle[x]" : "Toggle[ ]", style.name, text, position, true) != value;
 		}
 
 		public static void Box (Rect position, string text)
@@ -145,12 +145,12 @@ namespace UnityEngine
 
 		public static void Label (Rect position, string text, GUIStyle style)
 		{
-			Draw ("Label", style, text, position, false);
+			Draw ("Label", style.name, text, position, false);
 		}
 
 		public static void DrawTexture (Rect position, Texture2D image)
 		{
-			Draw ("Texture", new GUIStyle (), image == null ? null : image.name, position, false);
+			Draw ("Texture", "-", image == null ? null : image.name, position, false);
 		}
 	}
 }
