@@ -174,7 +174,7 @@ public class Menu : MonoBehaviour
 		// An index past the mission list is ignored, so Config.currentMISSION keeps its old value.
 		if (idMission >= Config.AllMissions.Count) {
 			if (Config.DEBUG) {
-				Utils.Log("Erreur, mission non trouvÃ©e");
+				Utils.Log("Erreur, mission non trouvée");
 			}
 			return;
 		}
@@ -693,7 +693,7 @@ public class Menu : MonoBehaviour
 	
 
 	///<summary>
-	/// Definit l'etat de la boite de dialogue sur desactivÃ© (stepDraw = 0)
+	/// Definit l'etat de la boite de dialogue sur desactivé (stepDraw = 0)
 	/// Affiche le bg du menu
 	/// </summary>
 	void Reset ()
@@ -717,7 +717,7 @@ public class Menu : MonoBehaviour
 
 	
 	///<summary>
-	/// Afiche la boite de dialogue en fonction du menu demandÃ©
+	/// Afiche la boite de dialogue en fonction du menu demandé
 	/// </summary>
 	void selectActiveMenu (string strMenu)
 	{
