@@ -371,19 +371,19 @@ public class Menu : MonoBehaviour
 					GUI.skin.GetStyle ("SelectLabel").fontSize = fontSize15;
 					
 					Rect containerLabel = new Rect (containerBt.x + 2.5f * Config.WidthRatio, containerBt.y + 5f * Config.HeightRealRatio, 27.5f * Config.WidthRatio, 25.625f * Config.HeightRealRatio);
-					bool isLock = true;
-					// A mission from index 5 onward counts as open only if none of the three
-					// missions before it has a score of at least 1, so isLock true means playable
-					// and false means locked (the lock texture). The first five are always open,
+					bool isOpen = true;
+					// A mission from index 5 onward counts as open only if one of the three
+					// missions before it has a score of at least 1, so isOpen false means locked
+					// (the lock texture). The first five are always open,
 					// as is every mission in DEBUG. missions[] is filled as the grid is drawn, so
 					// n - 1, n - 2 and n - 3 are already set when n is reached. This is why the
 					// lookback must stay at most 5 cells deep.
 					if (n >= 5 && !Config.DEBUG) {
-						isLock = false;
+						isOpen = false;
 						for (int i = 1; i <= 3; i++) {
 							int x = missions [n - i];
 						    if (x >= 1) {
-						        isLock = true;
+						        isOpen = true;
 						    }
 						}
 					}
@@ -394,11 +394,11 @@ public class Menu : MonoBehaviour
 					if (n == 17) {
 						if (!Config.showSecretMission) {
 							GUI.DrawTexture (containerImg, (Texture2D)Resources.Load ("mission/bonus"));
-							isLock = false;
+							isOpen = false;
 						} else {
 							GUI.DrawTexture (containerImg, (Texture2D)Resources.Load ("mission/m" + Config.AllMissions [n].Id.ToString ()));
 						}
-					} else if (isLock) {
+					} else if (isOpen) {
 						GUI.DrawTexture (containerImg, (Texture2D)Resources.Load ("mission/m" + Config.AllMissions [n].Id.ToString ()));
 					} else {
 						GUI.DrawTexture (containerImg, (Texture2D)Resources.Load ("mission/lock"));
@@ -408,7 +408,7 @@ public class Menu : MonoBehaviour
 					
 					if (GUI.Button (containerBt, string.Empty, "SelectBox")) {
 						audioClic.Play();
-						if (isLock) {
+						if (isOpen) {
 							mySimpleDiag.currentMission = n;
 							mySimpleDiag.showDialog (2);
 						} else if (n == 17 && !Config.showSecretMission) {
