@@ -28,7 +28,7 @@ public class Menu : MonoBehaviour
 
 	GUITexture guiBackgroundMenu = null;
 	GUITexture guiBackgroundSelect = null;
-	float wait2Sec = 0f;
+	float waitTime = 0f;
 
 	AudioSource audioClic;
 	
@@ -129,20 +129,20 @@ public class Menu : MonoBehaviour
 		// allowSceneActivation false, Unity holds progress at 0.9 until activation, so 0.8 is the
 		// "loaded, waiting" signal rather than a partial load.
 		if (stepDraw == 2) {
-			wait2Sec += Time.deltaTime;
-			if (wait2Sec > 3.5f || (Config.NOADS)) {
+			waitTime += Time.deltaTime;
+			if (waitTime > 3.5f || (Config.NOADS)) {
 				if ((loadingLevel != null) && (loadingLevel.progress > 0.8f)) {
 					stepDraw = 3;
-					wait2Sec = 0f;
+					waitTime = 0f;
 				}
 			}
 		} 
 		else if (stepDraw == 6) {
 			// State 6 falls back to the select screen after 1.7 seconds.
-			wait2Sec += Time.deltaTime;
-			if (wait2Sec > 1.7f) {
+			waitTime += Time.deltaTime;
+			if (waitTime > 1.7f) {
 				stepDraw = 1;
-				wait2Sec = 0f;
+				waitTime = 0f;
 			}
 		}
 	}
@@ -163,7 +163,7 @@ public class Menu : MonoBehaviour
 		// to the select screen.
 		if (stepDraw == 6) {
 			stepDraw = 1;
-			wait2Sec = 0f;
+			waitTime = 0f;
 		}
 	}
 	
@@ -710,7 +710,7 @@ public class Menu : MonoBehaviour
 			selectActiveMenu ("Menu");
 		}
 		Config.comeFromOpengl = false;
-		wait2Sec = 0f;
+		waitTime = 0f;
 		
 		mySimpleDiag.showDialog (0);
 	}
