@@ -265,12 +265,12 @@ public class Menu : MonoBehaviour
 			
 			GUI.Box (new Rect (x_modale, y_modale, w_modale, h_modale), "");
 			
-			int fontSize16 = Mathf.RoundToInt(24f * Config.WidthRatio);
-			GUI.skin.GetStyle("CreditTitre").fontSize = fontSize16;
+			int fontSize24 = Mathf.RoundToInt(24f * Config.WidthRatio);
+			GUI.skin.GetStyle("CreditTitre").fontSize = fontSize24;
 			GUI.skin.GetStyle("LongBT").fontSize = Mathf.RoundToInt(20f * Config.WidthRatio);
 			GUI.skin.GetStyle("LongBT").padding.top = Mathf.RoundToInt(4f * Config.HeightRatio);
 			
-			GUI.Label (new Rect (0f, y_modale + 20f * Config.HeightRealRatio, Screen.width, fontSize16), "Do you want to QUIT ?", "CreditTitre");
+			GUI.Label (new Rect (0f, y_modale + 20f * Config.HeightRealRatio, Screen.width, fontSize24), "Do you want to QUIT ?", "CreditTitre");
 			
 			float x_bt109 = Screen.width/2f - 70f * Config.WidthRatio - w_bt109/2f;
 			if (!showRate) {
@@ -454,16 +454,16 @@ public class Menu : MonoBehaviour
 			// JOYSTICK
 			float w_toggle = 81.25f * Config.WidthRatio;
 			float h_toggle = 56.25f * Config.HeightRealRatio;
-			float padX16 = 12.5f * Config.WidthRatio;
+			float padX_toggle = 12.5f * Config.WidthRatio;
 			
 			Vector2 tailleCcl = GUI.skin.GetStyle ("LoadingLB").CalcSize (new GUIContent ("Choose your Control : "));
 			// This centres the label and the three toggles, with their paddings, within 90% of the
 			// screen width.
-			float toggleX1 = ((((Screen.width * 0.9f) - (tailleCcl.x + padX16 + w_toggle + padX16 + padX16 + w_toggle + padX16 + padX16 + w_toggle))) / 2f);
+			float toggleX1 = ((((Screen.width * 0.9f) - (tailleCcl.x + padX_toggle + w_toggle + padX_toggle + padX_toggle + w_toggle + padX_toggle + padX_toggle + w_toggle))) / 2f);
 			
 			Utils.drawOutline ("LoadingLB", "Choose your Control :", new Rect (toggleX1, Screen.height - (14f * Config.HeightRealRatio) - tailleCcl.y, tailleCcl.x, tailleCcl.y), GUI.skin.GetStyle ("LoadingLB").normal.textColor, new Color (1f, 1f, 1f), 2, false);
 			
-			bool valPad = GUI.Toggle (new Rect (toggleX1 + tailleCcl.x + padX16, Screen.height - (3f * Config.HeightRealRatio) - h_toggle, w_toggle, h_toggle), (Config.Pad == 1), string.Empty, "TogglePad");
+			bool valPad = GUI.Toggle (new Rect (toggleX1 + tailleCcl.x + padX_toggle, Screen.height - (3f * Config.HeightRealRatio) - h_toggle, w_toggle, h_toggle), (Config.Pad == 1), string.Empty, "TogglePad");
 			// A toggle reports true while it is selected, so the check against Config.Pad makes
 			// the switch, save and dialog happen only on the frame the choice changes.
 			if (valPad && Config.Pad != 1) {
@@ -476,7 +476,7 @@ public class Menu : MonoBehaviour
 				mySimpleDiag.showDialog (3);
 			}
 			
-			valPad = GUI.Toggle (new Rect (toggleX1 + tailleCcl.x + padX16 + w_toggle + padX16 + padX16, Screen.height - (3f * Config.HeightRealRatio) - h_toggle, w_toggle, h_toggle), (Config.Pad == 0), string.Empty, "ToggleGyro");
+			valPad = GUI.Toggle (new Rect (toggleX1 + tailleCcl.x + padX_toggle + w_toggle + padX_toggle + padX_toggle, Screen.height - (3f * Config.HeightRealRatio) - h_toggle, w_toggle, h_toggle), (Config.Pad == 0), string.Empty, "ToggleGyro");
 			if (valPad && Config.Pad != 0) {
 				audioClic.Play();
 				Config.Pad = 0;
@@ -487,7 +487,7 @@ public class Menu : MonoBehaviour
 				mySimpleDiag.showDialog (3);
 			}
 			
-			valPad = GUI.Toggle (new Rect (toggleX1 + tailleCcl.x + padX16 + w_toggle + padX16 + padX16 + padX16 + padX16 + w_toggle, Screen.height - (3f * Config.HeightRealRatio) - h_toggle, w_toggle, h_toggle), (Config.Pad == 2), string.Empty, "TogglePad2");
+			valPad = GUI.Toggle (new Rect (toggleX1 + tailleCcl.x + padX_toggle + w_toggle + padX_toggle + padX_toggle + padX_toggle + padX_toggle + w_toggle, Screen.height - (3f * Config.HeightRealRatio) - h_toggle, w_toggle, h_toggle), (Config.Pad == 2), string.Empty, "TogglePad2");
 			if (valPad && Config.Pad != 2) {
 				audioClic.Play();
 				Config.Pad = 2;
@@ -645,14 +645,14 @@ public class Menu : MonoBehaviour
 			// GO BT
 			float wgo = 93.75f * Config.WidthRatio;
 			float hgo = 93.75f * Config.WidthRatio;
-			float paygo = 37.5f * Config.WidthRatio;
-			float padYgo = 65.625f * Config.HeightRealRatio;
+			float padXload = 37.5f * Config.WidthRatio;
+			float padYload = 65.625f * Config.HeightRealRatio;
 			
 			float padXgo = 37.5f * Config.WidthRatio;
 			float padGoY = 37.5f * Config.HeightRealRatio;
 			
-			int fontSize15 = Mathf.RoundToInt(20f * Config.WidthRatio);
-			GUI.skin.GetStyle("LoadingLB").fontSize = fontSize15;
+			int fontSize20 = Mathf.RoundToInt(20f * Config.WidthRatio);
+			GUI.skin.GetStyle("LoadingLB").fontSize = fontSize20;
 			int fontSize25 = Mathf.RoundToInt(25f * Config.WidthRatio);
 			GUI.skin.GetStyle("GoBT").fontSize = fontSize25;
 			
@@ -660,7 +660,7 @@ public class Menu : MonoBehaviour
 				// LOADING LABEL
 				Vector2 tailleLoad = GUI.skin.GetStyle ("LoadingLB").CalcSize (new GUIContent ("LOADING..."));
 				if (!Config.NOADS) {
-					Utils.drawOutline ("LoadingLB", "LOADING...", new Rect (Screen.width - tailleLoad.x - paygo, Screen.height - tailleLoad.y - padYgo, tailleLoad.x, tailleLoad.y), GUI.skin.GetStyle ("LoadingLB").normal.textColor, new Color (1f, 1f, 1f), 2, false);
+					Utils.drawOutline ("LoadingLB", "LOADING...", new Rect (Screen.width - tailleLoad.x - padXload, Screen.height - tailleLoad.y - padYload, tailleLoad.x, tailleLoad.y), GUI.skin.GetStyle ("LoadingLB").normal.textColor, new Color (1f, 1f, 1f), 2, false);
 				} else {
 					Utils.drawOutline ("LoadingLB", "LOADING...", new Rect (Screen.width / 2f - tailleLoad.x / 2f, Screen.height / 2f - tailleLoad.y / 2f, tailleLoad.x, tailleLoad.y), GUI.skin.GetStyle ("LoadingLB").normal.textColor, new Color (1f, 1f, 1f), 2, false);
 				}
