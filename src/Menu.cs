@@ -381,8 +381,7 @@ public class Menu : MonoBehaviour
 					if (n >= 5 && !Config.DEBUG) {
 						isOpen = false;
 						for (int i = 1; i <= 3; i++) {
-							int x = missions [n - i];
-						    if (x >= 1) {
+						    if (missions [n - i] >= 1) {
 						        isOpen = true;
 						    }
 						}
