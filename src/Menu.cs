@@ -460,7 +460,7 @@ public class Menu : MonoBehaviour
 			// screen width.
 			float toggleX1 = ((((Screen.width * 0.9f) - (tailleCcl.x + padX_toggle + w_toggle + padX_toggle + padX_toggle + w_toggle + padX_toggle + padX_toggle + w_toggle))) / 2f);
 			
-			Utils.drawOutline ("LoadingLB", "Choose your Control :", new Rect (toggleX1, Screen.height - (14f * Config.HeightRealRatio) - tailleCcl.y, tailleCcl.x, tailleCcl.y), GUI.skin.GetStyle ("LoadingLB").normal.textColor, new Color (1f, 1f, 1f), 2, false);
+			Utils.drawOutline ("LoadingLB", "Choose your Control :", new Rect (toggleX1, Screen.height - padY_14 - tailleCcl.y, tailleCcl.x, tailleCcl.y), GUI.skin.GetStyle ("LoadingLB").normal.textColor, Color.white, 2, false);
 			
 			bool valPad = GUI.Toggle (new Rect (toggleX1 + tailleCcl.x + padX_toggle, Screen.height - (3f * Config.HeightRealRatio) - h_toggle, w_toggle, h_toggle), (Config.Pad == 1), string.Empty, "TogglePad");
 			// A toggle reports true while it is selected, so the check against Config.Pad makes
@@ -504,7 +504,7 @@ public class Menu : MonoBehaviour
 			string strLoading = "LOADING interstitiel, PLEASE WAIT...";
 			Vector2 taille = GUI.skin.GetStyle ("LoadingLB").CalcSize (new GUIContent (strLoading));
 			
-			Utils.drawOutline ("LoadingLB", strLoading, new Rect (Screen.width / 2f - taille.x / 2f, Screen.height / 2f - taille.y / 2f, taille.x, taille.y), GUI.skin.GetStyle ("LoadingLB").normal.textColor, new Color (1f, 1f, 1f), 2, false);
+			Utils.drawOutline ("LoadingLB", strLoading, new Rect (Screen.width / 2f - taille.x / 2f, Screen.height / 2f - taille.y / 2f, taille.x, taille.y), GUI.skin.GetStyle ("LoadingLB").normal.textColor, Color.white, 2, false);
 		}
 		
 		else if (stepDraw == 4) {//OPTIONS
@@ -659,9 +659,9 @@ public class Menu : MonoBehaviour
 				// LOADING LABEL
 				Vector2 tailleLoad = GUI.skin.GetStyle ("LoadingLB").CalcSize (new GUIContent ("LOADING..."));
 				if (!Config.NOADS) {
-					Utils.drawOutline ("LoadingLB", "LOADING...", new Rect (Screen.width - tailleLoad.x - padXload, Screen.height - tailleLoad.y - padYload, tailleLoad.x, tailleLoad.y), GUI.skin.GetStyle ("LoadingLB").normal.textColor, new Color (1f, 1f, 1f), 2, false);
+					Utils.drawOutline ("LoadingLB", "LOADING...", new Rect (Screen.width - tailleLoad.x - padXload, Screen.height - tailleLoad.y - padYload, tailleLoad.x, tailleLoad.y), GUI.skin.GetStyle ("LoadingLB").normal.textColor, Color.white, 2, false);
 				} else {
-					Utils.drawOutline ("LoadingLB", "LOADING...", new Rect (Screen.width / 2f - tailleLoad.x / 2f, Screen.height / 2f - tailleLoad.y / 2f, tailleLoad.x, tailleLoad.y), GUI.skin.GetStyle ("LoadingLB").normal.textColor, new Color (1f, 1f, 1f), 2, false);
+					Utils.drawOutline ("LoadingLB", "LOADING...", new Rect (Screen.width / 2f - tailleLoad.x / 2f, Screen.height / 2f - tailleLoad.y / 2f, tailleLoad.x, tailleLoad.y), GUI.skin.GetStyle ("LoadingLB").normal.textColor, Color.white, 2, false);
 				}
 				
 				// RETOUR BUTTON
